@@ -38,6 +38,7 @@ public class OfferPanelHelper : MonoBehaviour
 
 	void _CheckOffer()
 	{
+		Ngui.inst.OfferPanel.CheckOffer();
 	}
 
 

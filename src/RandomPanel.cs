@@ -1,5 +1,6 @@
 using EZData;
 using UnityEngine;
+using Sybetro;
 
 /// <summary>
 /// Slot machine that hands out a random character, which can then be played at once.

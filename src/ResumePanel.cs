@@ -1,4 +1,5 @@
 using UnityEngine;
+using Sybetro;
 using System.Collections;
 using EZData;
 
