@@ -94,7 +94,7 @@ public static class Host
 			object model = panel.GetValue(Ngui.inst);
 			PropertyInfo visible = model.GetType().GetProperty("Visible");
 			if (visible != null && !(bool)visible.GetValue(model)) continue;
-			s.AppendLine("[" + panel.Name + "] " + Values(model));
+			s.AppendLine("[" + panel.Name + "] " + Values(model) + (model is TutorialPanel ? "hint=" + UITutorialHelper.inst.GetComponent<Animator>().state : ""));
 			foreach (PropertyInfo list in model.GetType().GetProperties().Where(p => typeof(EZData.Collection).IsAssignableFrom(p.PropertyType)))
 			{
 				EZData.Collection items = (EZData.Collection)list.GetValue(model);
