@@ -10,7 +10,7 @@ using Sybetro;
 
 public static class Host
 {
-	public const float Frame = 1f / 30f;
+	public const float Frame = 1f / 100f;
 	static int logShown;
 
 	public static void Main()

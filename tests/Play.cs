@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using Object = UnityEngine.Object;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -24,6 +25,7 @@ public static class Play
 		Directory.CreateDirectory(DataPath);
 		Environment.SetEnvironmentVariable("GAME_DATA", DataPath);
 		foreach (var p in prefs) PlayerPrefs.SetString(p.key, p.value);
+		UnityEngine.Random.rng = new System.Random(7);
 		Host.Start();
 	}
 
@@ -55,6 +57,20 @@ public static class Play
 	public static string Do(string command)
 	{
 		return Host.Command(command);
+	}
+
+	public static GameObject Player { get { return Sybetro.GameLogic.inst.player; } }
+
+	/// <summary>Replaces the row at z with a clone of the skin's row prefab of that name.</summary>
+	public static GameObject Row(string name, float z)
+	{
+		foreach (Sybetro.GridBlock b in Sybetro.GridBlockSpawner.inst.GetComponentsInChildren<Sybetro.GridBlock>())
+			if (b.transform.position.z == z) Object.Destroy(b.gameObject);
+		Host.Run(Host.Frame);
+		GameObject prefab = Sybetro.GridBlockSpawner.inst.Prefabs.First(c => c.prefab.name == name).prefab;
+		GameObject row = (GameObject)Object.Instantiate(prefab, new Vector3(0, 0, z), Quaternion.identity);
+		row.transform.parent = Sybetro.GridBlockSpawner.inst.transform;
+		return row;
 	}
 
 	public static void NoErrors()

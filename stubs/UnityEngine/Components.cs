@@ -14,7 +14,7 @@ namespace UnityEngine
 
 		public static Camera main
 		{
-			get { return EngineLoop.SceneObjects().Where(g => g.tag == "MainCamera" && g.activeInHierarchy).Select(g => g.GetComponent<Camera>()).FirstOrDefault(c => c != null && c.enabled); }
+			get { return EngineLoop.cameras.FirstOrDefault(c => c.tag == "MainCamera" && c.isActiveAndEnabled && c.gameObject.inScene); }
 		}
 
 		/// <summary>No renderer: draws nothing.</summary>

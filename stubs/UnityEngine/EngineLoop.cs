@@ -30,7 +30,8 @@ namespace UnityEngine
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<Invoked> invokes = new List<Invoked>();
 		static readonly List<Object> pendingDestroy = new List<Object>();
-		static readonly Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+		internal static readonly List<Camera> cameras = new List<Camera>();
 		static List<Behaviour> loading;
 		static bool loadPending;
 
@@ -61,6 +62,7 @@ namespace UnityEngine
 		internal static void Added(Component c)
 		{
 			Physics.Added(c);
+			if (c is Camera) cameras.Add((Camera)c);
 			Behaviour b = c as Behaviour;
 			if (b == null) return;
 			behaviours.Add(b);
@@ -89,7 +91,7 @@ namespace UnityEngine
 
 		static MethodInfo Find(Type type, string name, int args)
 		{
-			string key = type.FullName + ":" + name + ":" + args;
+			var key = (type, name, args);
 			MethodInfo found;
 			if (methods.TryGetValue(key, out found)) return found;
 			for (Type t = type; t != null && t != typeof(Component); t = t.BaseType)
@@ -272,10 +274,10 @@ namespace UnityEngine
 		{
 			foreach (Behaviour b in behaviours.ToArray())
 			{
+				if (startFirst ? b.started : !b.started || Find(b.GetType(), message, 0) == null) continue;
 				if (!b.awoken || !b.isActiveAndEnabled || !b.gameObject.inScene) continue;
-				if (startFirst && !b.started) { b.started = true; Call(b, "Start", null); continue; }
-				if (!b.started) continue;
-				if (message != null) Call(b, message, null);
+				b.started = true;
+				Call(b, startFirst ? "Start" : message, null);
 			}
 		}
 
@@ -283,7 +285,7 @@ namespace UnityEngine
 		public static void Step(float dt)
 		{
 			Time.Advance(dt);
-			Each(null, true);
+			Each("Start", true);
 			if (Time.timeScale > 0)
 			{
 				Each("FixedUpdate");
@@ -346,6 +348,7 @@ namespace UnityEngine
 		static void Forget(Component c)
 		{
 			if (c is Behaviour) behaviours.Remove((Behaviour)c);
+			if (c is Camera) cameras.Remove((Camera)c);
 			Physics.Removed(c);
 		}
 	}

@@ -36,10 +36,12 @@ namespace UnityEngine
 		{
 			min = new Vector3(float.MaxValue, float.MaxValue, float.MaxValue);
 			max = -min;
+			Vector3 position = transform.position, scale = transform.lossyScale;
+			Quaternion rotation = transform.rotation;
 			for (int i = 0; i < 8; i++)
 			{
 				Vector3 corner = center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1));
-				Vector3 p = transform.TransformPoint(corner);
+				Vector3 p = position + rotation * Vector3.Scale(scale, corner);
 				min = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
 				max = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
 			}
@@ -76,8 +78,19 @@ namespace UnityEngine
 
 		public static Vector3 gravity { get { return new Vector3(0, -9.81f, 0); } }
 
-		internal static void Added(Component c) { if (c is Collider) colliders.Add((Collider)c); }
-		internal static void Removed(Component c) { if (c is Collider) colliders.Remove((Collider)c); }
+		static readonly List<Rigidbody> bodies = new List<Rigidbody>();
+
+		internal static void Added(Component c)
+		{
+			if (c is Collider) colliders.Add((Collider)c);
+			if (c is Rigidbody) bodies.Add((Rigidbody)c);
+		}
+
+		internal static void Removed(Component c)
+		{
+			if (c is Collider) colliders.Remove((Collider)c);
+			if (c is Rigidbody) bodies.Remove((Rigidbody)c);
+		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
@@ -108,28 +121,26 @@ namespace UnityEngine
 			return near <= far;
 		}
 
-		static bool Overlap(Collider a, Collider b)
-		{
-			Vector3 amin, amax, bmin, bmax;
-			if (!a.Bounds(out amin, out amax) || !b.Bounds(out bmin, out bmax)) return false;
-			return amin.x < bmax.x && bmin.x < amax.x && amin.y < bmax.y && bmin.y < amax.y && amin.z < bmax.z && bmin.z < amax.z;
-		}
-
 		/// <summary>Sends OnTriggerEnter to both objects when a collider on a Rigidbody's object starts to overlap another and one of them is a trigger.</summary>
 		internal static void Simulate()
 		{
 			HashSet<(Collider, Collider)> now = new HashSet<(Collider, Collider)>();
 			List<(Collider, Collider)> entered = new List<(Collider, Collider)>();
-			Collider[] live = colliders.Where(c => c.live).ToArray();
-			foreach (Collider a in live)
+			foreach (Rigidbody rb in bodies.ToArray())
 			{
-				Rigidbody rb = a.attachedRigidbody;
-				if (rb == null) continue;
-				foreach (Collider b in live)
+				if (!rb.gameObject.activeInHierarchy || !rb.gameObject.inScene) continue;
+				Collider[] own = rb.GetComponentsInChildren<Collider>();
+				foreach (Collider a in own)
 				{
-					if (a == b || (!a.isTrigger && !b.isTrigger) || b.attachedRigidbody == rb || !Overlap(a, b)) continue;
-					now.Add((a, b));
-					if (!touching.Contains((a, b))) entered.Add((a, b));
+					Vector3 amin, amax, bmin, bmax;
+					if (!a.live || !a.Bounds(out amin, out amax)) continue;
+					foreach (Collider b in colliders)
+					{
+						if ((!a.isTrigger && !b.isTrigger) || Array.IndexOf(own, b) >= 0 || !b.live || !b.Bounds(out bmin, out bmax)) continue;
+						if (amin.x >= bmax.x || bmin.x >= amax.x || amin.y >= bmax.y || bmin.y >= amax.y || amin.z >= bmax.z || bmin.z >= amax.z) continue;
+						now.Add((a, b));
+						if (!touching.Contains((a, b))) entered.Add((a, b));
+					}
 				}
 			}
 			touching.Clear();

@@ -1,0 +1,216 @@
+using System.Linq;
+using Sybetro;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class LevelTests
+{
+	static GameObject[] Rows()
+	{
+		return GridBlockSpawner.inst.GetComponentsInChildren<GridBlock>().Select(b => b.gameObject)
+			.OrderBy(g => g.transform.position.z).ToArray();
+	}
+
+	[Fact]
+	public void RoadLanesMoveCarsFromThePoolAndGiveThemBack()
+	{
+		Play.Level();
+		GameObject road = Play.Row("Road", 27);
+		Host.Run(0.5f);
+		Transform car = Spawner.inst.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("Car") && t.position.z == 27);
+		Assert.Same(Spawner.inst.transform, car.parent);
+		float x = car.position.x;
+		Host.Run(0.5f);
+		Assert.NotEqual(x, car.position.x);
+		for (int i = 0; i < 300 && car.gameObject.activeSelf; i++) Host.Run(0.1f);
+		Assert.False(car.gameObject.activeSelf);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ATrainClosesTheSignalAndItOpensThreeSecondsLater()
+	{
+		Play.Level();
+		Animator signal = Play.Row("Railway", 27).GetComponentInChildren<TrainSignal>().GetComponent<Animator>();
+		for (int i = 0; i < 1500 && signal.state != "Close"; i++) Host.Run(Host.Frame);
+		Assert.Equal("Close", signal.state);
+		Host.Run(2.5f);
+		Assert.Equal("Close", signal.state);
+		Host.Run(0.6f);
+		Assert.Equal("Open", signal.state);
+	}
+
+	[Fact]
+	public void RowsBehindTheCameraGoAndTheLevelGrowsAheadWithGladesFromScore60AndMarkingsAfterRoads()
+	{
+		Play.Level();
+		GameObject first = Rows()[0];
+		for (int i = 0; i < 40; i++)
+		{
+			Camera.main.transform.position += Vector3.forward * 27;
+			Host.Run(0.2f);
+		}
+		Assert.True(first == null);
+		GameObject[] rows = Rows();
+		Assert.True(rows.Length >= 25);
+		Assert.DoesNotContain(rows, r => r.transform.parent.name.StartsWith("Glade"));
+		for (int i = 1; i < rows.Length; i++)
+			if (rows[i].name.StartsWith("Road") && rows[i - 1].name.StartsWith("Road"))
+				Assert.Equal("RoadMarking(Clone)", rows[i].name);
+
+		Ngui.inst.GamePanel.Score = 60;
+		bool glade = false;
+		for (int i = 0; i < 60 && !glade; i++)
+		{
+			Camera.main.transform.position += Vector3.forward * 27;
+			Host.Run(0.2f);
+			glade = Rows().Any(r => r.transform.parent.name.StartsWith("Glade"));
+		}
+		Assert.True(glade);
+		Play.NoErrors();
+	}
+}
+
+public class RunTests
+{
+	static void Go()
+	{
+		Play.Level();
+		Play.Do("click MainMenuPanel.GameClick");
+	}
+
+	[Fact]
+	public void HoppingOntoALogRidesItAndIntoWaterSinks()
+	{
+		Go();
+		Play.Row("Water", 27);
+		Host.Run(0.2f);
+		for (int i = 0; i < 300 && !Grid.IsLog(new Vector3(36, 0, 27)); i++) Host.Run(Host.Frame);
+		Play.Do("up");
+		LogObject log = Play.Player.transform.parent.GetComponent<LogObject>();
+		Assert.NotNull(log);
+		float x = Play.Player.transform.position.x;
+		Play.Do("show");
+		Host.Run(0.2f);
+		Assert.NotEqual(x, Play.Player.transform.position.x);
+
+		Go();
+		Play.Row("Water", 27);
+		Host.Run(0.2f);
+		for (int i = 0; i < 300 && Grid.IsLog(new Vector3(36, 0, 27)); i++) Host.Run(Host.Frame);
+		Play.Do("up");
+		Assert.Contains(EngineLoop.SceneObjects(), g => g.name == "WaterSplashing(Clone)");
+		Assert.True(Play.Player.transform.position.y < -5);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ACoinAddsToTheCoinsAndTheRunAndABonusRaisesTheCount()
+	{
+		Play.Level(("Gold", "5"));
+		Object.Instantiate(GameLogic.inst.MoneyPrefab, new Vector3(36, 0, 18), Quaternion.identity);
+		Play.Do("click MainMenuPanel.GameClick");
+		Assert.Equal(6, Ngui.inst.GamePanel.Coins);
+		GameObject bonus = GridBlockSpawner.inst.Prefabs[0].prefab.GetComponent<ObjetcSpawner>().ObjectsCenter.First(o => o.Prefab.tag == "Bonus").Prefab;
+		Object.Instantiate(bonus, new Vector3(27, 0, 18), Quaternion.identity);
+		Host.Run(0.1f);
+		Play.Do("left");
+		Assert.Equal("1 / 10", Ngui.inst.BonusPanel.Num);
+		Play.Player.transform.position = new Vector3(-9, 0, 18);
+		Host.Run(0.5f);
+		Assert.Equal(1, Ngui.inst.SummaryPanel.collectedMoney);
+	}
+
+	[Fact]
+	public void ACarFlattensThePlayerOrPinsItWhenHitFromTheSide()
+	{
+		Go();
+		GameObject car = Spawner.Spawn(Spawner.inst.cash[0].Prefab);
+		car.transform.position = Play.Player.transform.position;
+		Host.Run(0.5f);
+		Assert.True(Play.Player.transform.localScale.y < 0.2f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Assert.NotNull(Ngui.inst.SummaryPanel.ScreenshotTexture);
+
+		Go();
+		car = Spawner.Spawn(Spawner.inst.cash[0].Prefab);
+		car.transform.position = new Vector3(36, 0, 27);
+		Play.Do("up");
+		Assert.Same(car.transform, Play.Player.transform.parent);
+		Assert.Equal(0.1f, Play.Player.transform.localScale.z, 3);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void OffTheBoardOrLeftBehindByTheCameraEndsTheRun()
+	{
+		Go();
+		Play.Player.transform.position = new Vector3(81, 0, 18);
+		Host.Run(0.5f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Assert.Null(Play.Player.GetComponent<PlayerController>());
+
+		Go();
+		Host.Run(6f);
+		Assert.False(Ngui.inst.ResumePanel.Visible);
+		Host.Run(3f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Assert.Contains(EngineLoop.SceneObjects(), g => g.tag == "Anvil");
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void TheFirstDeathOpensTheCountdownThenTheSummaryAndASecondGoesStraightThere()
+	{
+		Go();
+		Play.Player.transform.position = new Vector3(81, 0, 18);
+		Host.Run(2.5f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Assert.False(Ngui.inst.SummaryPanel.Visible);
+		Host.Run(1f);
+		Assert.False(Ngui.inst.ResumePanel.Visible);
+		Assert.True(Ngui.inst.SummaryPanel.Visible);
+
+		Play.Level(("Platinum", "1"));
+		Play.Do("click MainMenuPanel.GameClick");
+		Play.Player.transform.position = new Vector3(81, 0, 18);
+		Host.Run(0.5f);
+		Play.Do("click ResumePanel.Resume");
+		Assert.False(Ngui.inst.ResumePanel.Visible);
+		Host.Run(1f);
+		Play.Player.transform.position = new Vector3(81, 0, 18);
+		Host.Run(0.5f);
+		Assert.False(Ngui.inst.ResumePanel.Visible);
+		Assert.True(Ngui.inst.SummaryPanel.Visible);
+		Play.NoErrors();
+	}
+
+	[Fact]
+	public void ClosingTheCountdownShowsTheSummaryAndRestartReloadsTheLevel()
+	{
+		Play.Level(("CountPlay", "19"));
+		Play.Do("click MainMenuPanel.GameClick");
+		Play.Do("up");
+		Play.Player.transform.position = new Vector3(81, 0, 27);
+		Play.Do("click ResumePanel.Close");
+		SummaryPanel summary = Ngui.inst.SummaryPanel;
+		Assert.True(summary.Visible);
+		Assert.True(summary.RatioVisible);
+		Assert.Equal("Left: 80", summary.ToRandom);
+		Assert.True(summary.PrizeVisible);
+
+		GameObject oldPlayer = Play.Player;
+		Play.Do("escape");
+		Play.Do("wait 1");
+		Assert.True(oldPlayer == null);
+		Assert.Equal(0, Ngui.inst.GamePanel.Score);
+		Assert.True(Ngui.inst.MainMenuPanel.Visible);
+		Assert.False(summary.Visible);
+		Assert.Single(EngineLoop.SceneObjects(), g => g.GetComponent<Core>() != null);
+		Assert.Single(EngineLoop.SceneObjects(), g => g.GetComponent<Sybetro.Grid>() != null);
+		Assert.Equal(new Vector3(36, 0, 9), Play.Player.transform.position);
+		Play.NoErrors();
+	}
+}
