@@ -103,6 +103,8 @@ public static class Host
 					s.AppendLine("   " + list.Name + "[" + i + "] " + Values(items.GetBaseItem(i)));
 			}
 		}
+		if (Ngui.inst.PlayersPanel.Visible) s.Append(Previews(UIGame.inst.grid));
+		if (Ngui.inst.OfferPanel.Visible) s.Append(Previews(OfferPanelHelper.inst.grid));
 		if (Debug.lines.Count > logShown)
 		{
 			s.AppendLine("-- log");
@@ -111,6 +113,20 @@ public static class Host
 		}
 		s.Append(Map());
 		return s.ToString();
+	}
+
+	/// <summary>The carousel's item views: the centred one, each preview's shader and turn.</summary>
+	static string Previews(UICenterOnChild grid)
+	{
+		StringBuilder s = new StringBuilder("   carousel:");
+		for (int i = 0; i < grid.transform.childCount; i++)
+		{
+			Transform preview = grid.transform.GetChild(i).GetChild(0);
+			if (preview.childCount == 0) continue;
+			Transform model = preview.GetChild(0);
+			s.Append((i == grid.selectedIndex ? "  >" : "  ") + model.name.Replace("(Clone)", "") + " " + model.GetComponentInChildren<Renderer>().material.shader.name + " " + model.eulerAngles.y.ToString("F0") + "°");
+		}
+		return s.AppendLine().ToString();
 	}
 
 	static string Values(object model)
@@ -133,7 +149,7 @@ public static class Host
 	{
 		GameObject player = GameLogic.inst == null ? null : GameLogic.inst.player;
 		if (player == null) return "";
-		StringBuilder s = new StringBuilder("-- map  @ player  # tree  o rock  C car  R train  L log  $ coin  * bonus  A anvil  . land  - road  = rail  ~ water\n");
+		StringBuilder s = new StringBuilder("-- map of " + player.name.Replace("(Clone)", "") + ":  @ player  # tree  o rock  C car  R train  L log  $ coin  * bonus  A anvil  . land  - road  = rail  ~ water\n");
 		Vector3 p = player.transform.position;
 		int playerRow = Mathf.RoundToInt(p.z / 9), playerCol = Mathf.RoundToInt(p.x / 9);
 		for (int row = playerRow + 8; row >= playerRow - 3; row--)
