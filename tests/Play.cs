@@ -73,6 +73,26 @@ public static class Play
 		return row;
 	}
 
+	/// <summary>Starts a run and ends it off the board; the countdown opens.</summary>
+	public static void Die()
+	{
+		if (Sybetro.GameLogic.inst.player.GetComponent<Sybetro.PlayerController>().enabled == false) Do("click MainMenuPanel.GameClick");
+		Player.transform.position = new Vector3(81, 0, Player.transform.position.z);
+		Host.Run(0.5f);
+	}
+
+	/// <summary>Starts a run, ends it and closes the countdown: the summary opens.</summary>
+	public static void Summary()
+	{
+		Die();
+		Do("click ResumePanel.Close");
+	}
+
+	public static bool Logged(string text)
+	{
+		return Debug.lines.Any(l => l.Contains(text));
+	}
+
 	public static void NoErrors()
 	{
 		Assert.DoesNotContain(Debug.lines, l => l.Contains("Exception"));
