@@ -76,7 +76,7 @@ public static class Play
 	/// <summary>Starts a run and ends it off the board; the countdown opens.</summary>
 	public static void Die()
 	{
-		if (Sybetro.GameLogic.inst.player.GetComponent<Sybetro.PlayerController>().enabled == false) Do("click MainMenuPanel.GameClick");
+		if (!Player.GetComponent<Sybetro.PlayerController>().enabled) Do("click MainMenuPanel.GameClick");
 		Player.transform.position = new Vector3(81, 0, Player.transform.position.z);
 		Host.Run(0.5f);
 	}
