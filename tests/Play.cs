@@ -61,13 +61,16 @@ public static class Play
 
 	public static GameObject Player { get { return Sybetro.GameLogic.inst.player; } }
 
-	/// <summary>Replaces the row at z with a clone of the skin's row prefab of that name.</summary>
+	/// <summary>Replaces the rows from z on with a clone of the skin's row prefab of that name; the grid window stays where it was.</summary>
 	public static GameObject Row(string name, float z)
 	{
-		foreach (Sybetro.GridBlock b in Sybetro.GridBlockSpawner.inst.GetComponentsInChildren<Sybetro.GridBlock>())
-			if (b.transform.position.z == z) Object.Destroy(b.gameObject);
-		Host.Run(Host.Frame);
 		GameObject prefab = Sybetro.GridBlockSpawner.inst.Prefabs.First(c => c.prefab.name == name).prefab;
+		int rows = prefab.GetComponentsInChildren<Sybetro.GridBlock>().Length;
+		var old = Sybetro.GridBlockSpawner.inst.GetComponentsInChildren<Sybetro.GridBlock>()
+			.Where(b => b.transform.position.z >= z && b.transform.position.z < z + 9 * rows).ToArray();
+		foreach (Sybetro.GridBlock b in old) Object.Destroy(b.gameObject);
+		Host.Run(Host.Frame);
+		Sybetro.Grid.inst.RemoveRows(-old.Length);
 		GameObject row = (GameObject)Object.Instantiate(prefab, new Vector3(0, 0, z), Quaternion.identity);
 		row.transform.parent = Sybetro.GridBlockSpawner.inst.transform;
 		return row;
