@@ -53,7 +53,7 @@ public static class Host
 		else if (verb == "tap") Touch(0, 0);
 		else if (verb == "swipe" && words.Length == 3) Touch(float.Parse(words[1]), float.Parse(words[2]));
 		else if (verb == "click" && words.Length == 2) Click(words[1]);
-		else if (verb == "center" && words.Length == 2) Carousel().CenterById(int.Parse(words[1]));
+		else if (verb == "center" && words.Length == 2) Center(int.Parse(words[1]));
 		else if (verb == "wait" && words.Length == 2) Run(float.Parse(words[1]));
 		else if (verb == "focus" && words.Length == 2) EngineLoop.Focus(words[1] == "on");
 		else if (verb != "show") return "Commands: up down left right w a s d escape | tap | swipe DX DY | click Panel.Method | center N | wait SECONDS | focus off|on | show | quit";
@@ -80,9 +80,16 @@ public static class Host
 		catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
 	}
 
-	static UICenterOnChild Carousel()
+	/// <summary>Drags the open carousel to item n; the offer's view reports the centred item to its panel.</summary>
+	static void Center(int n)
 	{
-		return Ngui.inst.OfferPanel.Visible ? OfferPanelHelper.inst.grid : UIGame.inst.grid;
+		if (!Ngui.inst.OfferPanel.Visible)
+		{
+			UIGame.inst.grid.CenterById(n);
+			return;
+		}
+		OfferPanelHelper.inst.grid.CenterById(n);
+		Ngui.inst.OfferPanel.selectIndex = n;
 	}
 
 	public static string Screen()

@@ -147,8 +147,7 @@ public class RunTests
 	public void OffTheBoardOrLeftBehindByTheCameraEndsTheRun()
 	{
 		Go();
-		Play.Player.transform.position = new Vector3(81, 0, 18);
-		Host.Run(0.5f);
+		Play.Die();
 		Assert.True(Ngui.inst.ResumePanel.Visible);
 		Assert.Null(Play.Player.GetComponent<PlayerController>());
 
@@ -165,8 +164,8 @@ public class RunTests
 	public void TheFirstDeathOpensTheCountdownThenTheSummaryAndASecondGoesStraightThere()
 	{
 		Go();
-		Play.Player.transform.position = new Vector3(81, 0, 18);
-		Host.Run(2.5f);
+		Play.Die();
+		Host.Run(2f);
 		Assert.True(Ngui.inst.ResumePanel.Visible);
 		Assert.False(Ngui.inst.SummaryPanel.Visible);
 		Host.Run(1f);
@@ -174,14 +173,11 @@ public class RunTests
 		Assert.True(Ngui.inst.SummaryPanel.Visible);
 
 		Play.Level(("Platinum", "1"));
-		Play.Do("click MainMenuPanel.GameClick");
-		Play.Player.transform.position = new Vector3(81, 0, 18);
-		Host.Run(0.5f);
+		Play.Die();
 		Play.Do("click ResumePanel.Resume");
 		Assert.False(Ngui.inst.ResumePanel.Visible);
 		Host.Run(1f);
-		Play.Player.transform.position = new Vector3(81, 0, 18);
-		Host.Run(0.5f);
+		Play.Die();
 		Assert.False(Ngui.inst.ResumePanel.Visible);
 		Assert.True(Ngui.inst.SummaryPanel.Visible);
 		Play.NoErrors();

@@ -49,8 +49,8 @@ public class SybetroServer : MonoBehaviour
 	void Start()
 	{
 		if (instance != this) return;
-		gold = gold;
-		platinum = platinum;
+		Ngui.inst.GamePanel.Coins = gold;
+		Ngui.inst.PlayersPanel.Platinum = platinum;
 		foreach (string id in PlayerPrefs.GetString("Owned", "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries))
 		{
 			Player p = GameLogic.inst.GetPlayerByID(int.Parse(id));

@@ -21,7 +21,7 @@ namespace UnityEngine
 		public void Render() { }
 	}
 
-	public enum TextureFormat { RGB24, ARGB32 }
+	public enum TextureFormat { RGB24 }
 
 	public class Texture2D : Object
 	{
@@ -88,11 +88,11 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public bool isPlaying { get; private set; }
-		public AudioClip lastOneShot { get; private set; }
 
 		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
-		public void PlayOneShot(AudioClip clip) { lastOneShot = clip; }
+
+		/// <summary>A clip over whatever plays; nothing is heard.</summary>
+		public void PlayOneShot(AudioClip clip) { }
 	}
 
 	public class ParticleSystem : Behaviour

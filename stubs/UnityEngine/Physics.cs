@@ -54,7 +54,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public float distance;
-		public Vector3 point;
 		public Collider collider;
 		public Transform transform { get { return collider == null ? null : collider.transform; } }
 	}
@@ -106,7 +105,7 @@ namespace UnityEngine
 				if (near < best)
 				{
 					best = near;
-					hitInfo = new RaycastHit { distance = near, point = origin + d * near, collider = c };
+					hitInfo = new RaycastHit { distance = near, collider = c };
 				}
 			}
 			return best != float.MaxValue;

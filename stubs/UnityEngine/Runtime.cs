@@ -25,7 +25,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, UpArrow, DownArrow, LeftArrow, RightArrow, W, A, S, D }
+	public enum KeyCode { Escape, UpArrow, DownArrow, LeftArrow, RightArrow, W, A, S, D }
 
 	public static class Input
 	{
