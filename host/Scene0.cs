@@ -12,8 +12,11 @@ public static class Scene0
 	public static GameObject gameScreen;
 	public static UILabel fpsLabel;
 
-	/// <summary>The pooled prefabs of this build, shared by the Spawner and the lanes.</summary>
-	static GameObject car, truck, train, log2, log3;
+	/// <summary>The prefabs, made once as assets are loaded once, and kept out of the scene.</summary>
+	static GameObject car, truck, train, log2, log3, playerItem, offerItem, anvil, coin;
+	static Transform waterSplashing, waterfall, goldSplashing;
+	static List<Player> players;
+	static SpawnerSkin[] skins;
 
 	static T Add<T>(GameObject go, Action<T> setup = null) where T : Component
 	{
@@ -55,6 +58,8 @@ public static class Scene0
 
 	public static void Build()
 	{
+		if (car == null) LoadAssets();
+
 		// Level objects
 		GameObject camera = Obj("Main Camera", null, "MainCamera");
 		camera.transform.position = new Vector3(45, 60, -27);
@@ -66,12 +71,6 @@ public static class Scene0
 		Add<Sybetro.Grid>(gridObject);
 		Add<AudioSource>(gridObject);
 
-		car = Vehicle("Car", new Vector3(6, 5, 14));
-		truck = Vehicle("Truck", new Vector3(6, 6, 22));
-		train = Vehicle("Train", new Vector3(7, 7, 80));
-		log2 = Log("Log", 2);
-		log3 = Log("LogLong", 3);
-
 		Add<Spawner>(Obj("Spawner"), s => s.cash = new[] {
 			new Spawner.ObjectCash { Prefab = car, size = 6 },
 			new Spawner.ObjectCash { Prefab = truck, size = 4 },
@@ -80,12 +79,7 @@ public static class Scene0
 			new Spawner.ObjectCash { Prefab = log3, size = 6 },
 		});
 
-		Add<FXPrefabs>(Obj("FXPrefabs"), f =>
-		{
-			f.WaterSplashing = Fx("WaterSplashing", true).transform;
-			f.Waterfall = Fx("Waterfall", false).transform;
-			f.GoldSplashing = Fx("GoldSplashing", true).transform;
-		});
+		Add<FXPrefabs>(Obj("FXPrefabs"), f => { f.WaterSplashing = waterSplashing; f.Waterfall = waterfall; f.GoldSplashing = goldSplashing; });
 
 		// Persistent root
 		GameObject root = Obj("Core");
@@ -102,7 +96,7 @@ public static class Scene0
 		GameObject game = Obj("UIGame", ui);
 		GameObject playersGrid = Obj("PlayersGrid", game);
 		UICenterOnChild grid = Add<UICenterOnChild>(playersGrid);
-		Add<NguiListBinding>(playersGrid, l => { l.Path = "PlayersPanel.PlayersList"; l.itemTemplate = ItemView("PlayerItem", true); });
+		Add<NguiListBinding>(playersGrid, l => { l.Path = "PlayersPanel.PlayersList"; l.itemTemplate = playerItem; });
 		Add<UIGame>(game, g => g.grid = grid);
 		Add<UIPauseHelper>(Obj("UIPauseHelper", ui), h => h.enabled = false);
 		GameObject tutorial = Obj("UITutorialHelper", ui);
@@ -114,7 +108,7 @@ public static class Scene0
 		Add<ResumeHelper>(Obj("ResumeHelper", ui), h => h.main = Window(h.gameObject));
 		GameObject offer = Obj("OfferPanelHelper", ui);
 		GameObject offerGrid = Obj("OfferGrid", offer);
-		Add<NguiListBinding>(offerGrid, l => { l.Path = "OfferPanel.PlayersList"; l.itemTemplate = ItemView("OfferItem", false); });
+		Add<NguiListBinding>(offerGrid, l => { l.Path = "OfferPanel.PlayersList"; l.itemTemplate = offerItem; });
 		Add<OfferPanelHelper>(offer, h => { h.grid = Add<UICenterOnChild>(offerGrid); h.scrollView = Add<UIDragScrollView>(offerGrid); });
 		GameObject chest = Obj("PrizeHelper", ui);
 		Add<Animator>(chest, a => a.events = new[] { "Open:OnAnimationComplite" });
@@ -127,7 +121,7 @@ public static class Scene0
 		UILabel label = Add<UILabel>(fps);
 		Add<FPS>(fps, f => f.label = label);
 
-		Add<GameLogic>(Obj("GameLogic", root), Characters);
+		Add<GameLogic>(Obj("GameLogic", root), g => { g.playersObject = new List<Player>(players); g.skins = skins; g.DeadPrefabs = new[] { anvil }; g.MoneyPrefab = coin; });
 		GameObject sounds = Obj("Sounds", root);
 		Add<AudioSource>(sounds);
 		Add<Sounds>(sounds, s =>
@@ -204,15 +198,26 @@ public static class Scene0
 		return go;
 	}
 
-	static void Characters(GameLogic logic)
+	static void LoadAssets()
 	{
+		car = Vehicle("Car", new Vector3(6, 5, 14));
+		truck = Vehicle("Truck", new Vector3(6, 6, 22));
+		train = Vehicle("Train", new Vector3(7, 7, 80));
+		log2 = Log("Log", 2);
+		log3 = Log("LogLong", 3);
+		waterSplashing = Fx("WaterSplashing", true).transform;
+		waterfall = Fx("Waterfall", false).transform;
+		goldSplashing = Fx("GoldSplashing", true).transform;
+		playerItem = ItemView("PlayerItem", true);
+		offerItem = ItemView("OfferItem", false);
+
 		GameObject randomChoice = Prefab("RandomChoice");
 		Model(randomChoice);
-		logic.playersObject = new List<Player> { new Player { name = "Random", id = GameLogic.RANDOM_ID, go = randomChoice, isBuy = true, price = "0", priceAction = "0", skin = SkinType.Classic } };
+		players = new List<Player> { new Player { name = "Random", id = GameLogic.RANDOM_ID, go = randomChoice, isBuy = true, price = "0", priceAction = "0", skin = SkinType.Classic } };
 		string[] names = { "Hopper", "Frog", "Duck", "Robot", "Cat", "Ghost" };
 		string[] prices = { "0", "50", "100", "150", "200", "300" };
 		for (int i = 0; i < names.Length; i++)
-			logic.playersObject.Add(new Player { name = names[i], go = Character(names[i], 0), price = prices[i], priceAction = prices[i], skin = SkinType.Classic });
+			players.Add(new Player { name = names[i], go = Character(names[i], 0), price = prices[i], priceAction = prices[i], skin = SkinType.Classic });
 
 		GameObject tree = Prefab("Tree");
 		Box(tree, new Vector3(0, 4, 0), new Vector3(7, 8, 7), false);
@@ -269,23 +274,21 @@ public static class Scene0
 			new ChancePrefab { prefab = rail, chance = 10 },
 			new ChancePrefab { prefab = glade, chance = 5 },
 		};
-		logic.skins = new[] {
+		skins = new[] {
 			new SpawnerSkin { type = SkinType.Tutorial, Prefab = Skin("TutorialSkin", rows, marking, side, true) },
 			new SpawnerSkin { type = SkinType.Classic, Prefab = Skin("ClassicSkin", rows, marking, side, false) },
 		};
 
-		GameObject anvil = Prefab("Anvil", "Anvil");
+		anvil = Prefab("Anvil", "Anvil");
 		Box(anvil, new Vector3(0, 2, 0), new Vector3(6, 4, 6), true);
 		Add<AnvilFall>(anvil);
 		Model(anvil);
-		logic.DeadPrefabs = new[] { anvil };
 
-		GameObject coin = Prefab("Coin", "Gold");
+		coin = Prefab("Coin", "Gold");
 		Box(coin, new Vector3(0, 2, 0), new Vector3(4, 4, 4), true);
 		Add<Animator>(coin);
 		Add<GoldAnimation>(coin);
 		Model(coin);
-		logic.MoneyPrefab = coin;
 	}
 
 	static GameObject Row(string name, string tag, float top)
