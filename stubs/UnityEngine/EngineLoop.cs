@@ -38,21 +38,14 @@ namespace UnityEngine
 		/// <summary>Builds scene 0; set by the host and called again by Application.LoadLevel(0).</summary>
 		public static Action sceneBuilder;
 
-		/// <summary>Creates objects of a new scene; their Awake and OnEnable run together at EndBuild, in creation order.</summary>
-		public static void BeginBuild() { loading = new List<Behaviour>(); }
-
-		public static void EndBuild()
+		/// <summary>Builds scene 0; the Awake and OnEnable of its objects run once it is whole, in creation order.</summary>
+		public static void LoadScene()
 		{
+			loading = new List<Behaviour>();
+			sceneBuilder();
 			List<Behaviour> list = loading;
 			loading = null;
 			foreach (Behaviour b in list) Wake(b);
-		}
-
-		public static void LoadScene()
-		{
-			BeginBuild();
-			sceneBuilder();
-			EndBuild();
 		}
 
 		internal static IEnumerable<GameObject> SceneObjects() { return objects.Where(g => g.inScene).ToList(); }
