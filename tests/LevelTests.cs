@@ -46,18 +46,20 @@ public class LevelTests
 	{
 		Play.Level();
 		GameObject first = Rows()[0];
+		var seen = new System.Collections.Generic.Dictionary<GameObject, (float z, string name, string block)>();
 		for (int i = 0; i < 40; i++)
 		{
 			Camera.main.transform.position += Vector3.forward * 27;
 			Host.Run(0.2f);
+			foreach (GameObject r in Rows()) seen[r] = (r.transform.position.z, r.name, r.transform.parent.name);
 		}
 		Assert.True(first == null);
-		GameObject[] rows = Rows();
-		Assert.True(rows.Length >= 25);
-		Assert.DoesNotContain(rows, r => r.transform.parent.name.StartsWith("Glade"));
+		Assert.True(Rows().Length >= 25);
+		var rows = seen.Values.OrderBy(r => r.z).ToArray();
+		Assert.DoesNotContain(rows, r => r.block.StartsWith("Glade"));
+		Assert.Contains(rows, r => r.name == "RoadMarking(Clone)");
 		for (int i = 1; i < rows.Length; i++)
-			if (rows[i].name.StartsWith("Road") && rows[i - 1].name.StartsWith("Road"))
-				Assert.Equal("RoadMarking(Clone)", rows[i].name);
+			Assert.Equal(rows[i].name == "RoadMarking(Clone)", rows[i].name.StartsWith("Road") && rows[i - 1].name.StartsWith("Road"));
 
 		Ngui.inst.GamePanel.Score = 60;
 		bool glade = false;

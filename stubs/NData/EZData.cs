@@ -51,8 +51,6 @@ namespace EZData
 	{
 		T value;
 
-		public event Action OnChange;
-
 		public T GetValue()
 		{
 			return value;
@@ -61,7 +59,6 @@ namespace EZData
 		public void SetValue(T newValue)
 		{
 			value = newValue;
-			if (OnChange != null) OnChange();
 		}
 	}
 
