@@ -100,6 +100,16 @@ public class RunTests
 		Go();
 		Play.Row("Water", 27);
 		Host.Run(0.2f);
+		log = Spawner.Spawn(Spawner.inst.cash.First(c => c.Prefab.name == "LogLong").Prefab).GetComponent<LogObject>();
+		log.transform.position = new Vector3(54, 0, 27);
+		log.transform.LookAt(new Vector3(90, 0, 27));
+		Play.Do("up");
+		Assert.Same(log.transform, Play.Player.transform.parent);
+		Assert.Equal(2, Ngui.inst.GamePanel.Score);
+
+		Go();
+		Play.Row("Water", 27);
+		Host.Run(0.2f);
 		for (int i = 0; i < 300 && Grid.IsLog(new Vector3(36, 0, 27)); i++) Host.Run(Host.Frame);
 		Play.Do("up");
 		Assert.Contains(EngineLoop.SceneObjects(), g => g.name == "WaterSplashing(Clone)");
@@ -159,6 +169,14 @@ public class RunTests
 		Host.Run(3f);
 		Assert.True(Ngui.inst.ResumePanel.Visible);
 		Assert.Contains(EngineLoop.SceneObjects(), g => g.tag == "Anvil");
+
+		Go();
+		Play.Do("down");
+		Play.Do("wait 4.15");
+		Play.Do("up");
+		Host.Run(1f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Assert.Contains(EngineLoop.SceneObjects(), g => g.tag == "Anvil");
 		Play.NoErrors();
 	}
 
@@ -196,7 +214,7 @@ public class RunTests
 		SummaryPanel summary = Ngui.inst.SummaryPanel;
 		Assert.True(summary.Visible);
 		Assert.True(summary.RatioVisible);
-		Assert.Equal("Left: 80", summary.ToRandom);
+		Assert.Equal("Left: 100", summary.ToRandom);
 		Assert.True(summary.PrizeVisible);
 
 		GameObject oldPlayer = Play.Player;

@@ -141,6 +141,7 @@ public class MenuTests
 		Play.Summary();
 		Assert.Equal(20, Ngui.inst.GamePanel.Coins);
 		Assert.Equal("Earned 20", Ngui.inst.SummaryPanel.AdsText);
+		Assert.False(Ngui.inst.SummaryPanel.VisibleAdsBtn);
 		Advertisement.result = ShowResult.Skipped;
 		Play.Do("click SummaryPanel.AdsClick");
 		Assert.Equal("Skipped", Ngui.inst.SummaryPanel.AdsText);

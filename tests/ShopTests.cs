@@ -24,8 +24,11 @@ public class ShopTests
 
 		Play.Level(("Gold", "30"));
 		Advertisement.result = ShowResult.Skipped;
-		Play.Summary();
-		Assert.Equal(30, PlayerPrefs.GetInt("Gold"));
+		Object.Instantiate(GameLogic.inst.MoneyPrefab, new Vector3(36, 0, 18), Quaternion.identity);
+		Play.Do("click MainMenuPanel.GameClick");
+		Host.Run(9f);
+		Play.Do("click ResumePanel.Close");
+		Assert.Equal(31, PlayerPrefs.GetInt("Gold"));
 	}
 
 	[Fact]

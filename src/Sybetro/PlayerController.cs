@@ -114,7 +114,7 @@ namespace Sybetro
 		
 		void OnDead()
 		{
-			// Sent from Release, so the summary gets this run's coin count.
+			// Sent from Release and PreDead, so the summary gets this run's coin count.
 			Ngui.inst.SummaryPanel.collectedMoney = collectedMoney;
 		}
 		

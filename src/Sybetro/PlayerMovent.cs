@@ -107,6 +107,7 @@ namespace Sybetro
 		{
 			gameObject.AddComponent<CameraDeadFX>().cameraOffset = GetComponent<CameraFollow>().cameraOffset;
 			Object.Destroy(GetComponent<CameraFollow>());
+			SendMessage("OnDead", SendMessageOptions.DontRequireReceiver);
 			Object.Destroy(GetComponent<PlayerController>());
 			if(actions.Count > 0)
 			{

@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, ready once initialized; Show plays a blank video to its end.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): supported, ready once initialized; Show plays a blank video that ends on the next frame, then hands on its result.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -36,8 +36,20 @@ namespace UnityEngine.Advertisements
 
 		public static void Show(string zone, ShowOptions options)
 		{
-			Debug.Log("Video ad played: " + result);
-			if (options != null && options.resultCallback != null) options.resultCallback(result);
+			new GameObject("Video ad").AddComponent<BlankVideo>().options = options;
+		}
+	}
+
+	/// <summary>The blank video: it ends on its first Update and hands the result to the callback.</summary>
+	class BlankVideo : MonoBehaviour
+	{
+		public ShowOptions options;
+
+		void Update()
+		{
+			Debug.Log("Video ad played: " + Advertisement.result);
+			if (options != null && options.resultCallback != null) options.resultCallback(Advertisement.result);
+			Destroy(gameObject);
 		}
 	}
 }
