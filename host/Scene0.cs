@@ -249,7 +249,7 @@ public static class Scene0
 		GameObject road = Road("Road");
 		GameObject marking = Road("RoadMarking");
 		GameObject water = Row("Water", "Water", -1.5f);
-		Add<TrafficSpawner>(water, t => { t.Prefabs = new[] { log2, log3 }; t.speedRand = new Vector2(3, 10); t.timeRand = new Vector2(2, 3); });
+		Add<TrafficSpawner>(water, t => { t.Prefabs = new[] { log2, log3 }; t.speedRand = new Vector2(3, 10); t.timeRand = new Vector2(2, 3); t.boardSize = 5; });
 		GameObject rail = Row("Railway", "Road", -0.5f);
 		Add<TrafficSpawner>(rail, t => { t.Prefabs = new[] { train }; t.speedRand = new Vector2(36, 50); t.timeRand = new Vector2(6, 9); });
 		GameObject signal = Obj("TrainSignal", rail);

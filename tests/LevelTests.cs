@@ -119,6 +119,26 @@ public class RunTests
 	}
 
 	[Fact]
+	public void RidingALongLogOffTheLeftEdgeOnItsRearmostCellOpensTheCountdown()
+	{
+		Go();
+		LogObject log = null;
+		for (int i = 0; i < 20 && log == null; i++)
+		{
+			Play.Row("Water", 27);
+			Host.Run(0.2f);
+			log = EngineLoop.SceneObjects().Select(g => g.GetComponent<LogObject>())
+				.FirstOrDefault(l => l != null && l.gameObject.activeInHierarchy && l.size == 3 && l.transform.position.z == 27 && l.transform.forward.x < 0);
+		}
+		log.transform.position = new Vector3(-18, log.transform.position.y, 27);
+		Play.Player.transform.position = new Vector3(0, 0, 27);
+		log.Atach(Play.Player.transform);
+		Host.Run(1f);
+		Assert.True(Ngui.inst.ResumePanel.Visible);
+		Play.NoErrors();
+	}
+
+	[Fact]
 	public void ACoinAddsToTheCoinsAndTheRunAndABonusRaisesTheCount()
 	{
 		Play.Level(("Gold", "5"));
@@ -210,6 +230,7 @@ public class RunTests
 		Play.Do("click MainMenuPanel.GameClick");
 		Play.Do("up");
 		Play.Player.transform.position = new Vector3(81, 0, 27);
+		Host.Run(0.5f);
 		Play.Do("click ResumePanel.Close");
 		SummaryPanel summary = Ngui.inst.SummaryPanel;
 		Assert.True(summary.Visible);
