@@ -37,12 +37,13 @@ public class AdmobAds : MonoBehaviour
 	}
 
     /// <summary>
-    /// Each call builds a new interstitial and drops the reference to the previous one; the ad is
-    /// shown as soon as it loads.
+    /// Each call destroys the previous interstitial and builds a new one; the ad is shown as soon
+    /// as it loads.
     /// </summary>
     public void RequestInterstitial()
     {
         GoogleAnalyticsV3.instance.LogEvent("Ads", "InterstitialRequest", "InterstitialRequest", 1);
+        if (interstitial != null) interstitial.Destroy();
         string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
         interstitial = new InterstitialAd(adUnitId);
         interstitial.AdLoaded += HandleInterstitialLoaded;

@@ -203,7 +203,7 @@ public class NguiGameObjectBindingTemp : NguiBinding
     bool temp;
     void Update()
     {
-        
+        if (go == null) return;
 
         bool isBuy = true;
 

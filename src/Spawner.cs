@@ -83,6 +83,7 @@ public class Spawner : MonoBehaviour {
 
 	void OnDisable()
 	{
+		if(inst != this) return;
 		inst = null;
 		objectsMap.Clear();
 	}

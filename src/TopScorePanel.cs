@@ -39,10 +39,9 @@ public class TopScorePanel : Context
             {
                 SybetroServer.instance.GetTopPlayers();
                 PlayerName = SybetroServer.instance.userName;
-                TopScoreHelper.inst.input.defaultText = PlayerName;
+                if (TopScoreHelper.inst != null)
+                    TopScoreHelper.inst.input.defaultText = PlayerName;
             }
-            // The null check guards only this line; the opening branch above reaches the helper
-            // without it.
             if (TopScoreHelper.inst != null)
                 TopScoreHelper.inst.enabled = value;
         }

@@ -18,13 +18,34 @@ public class LevelTests
 		Play.Level();
 		GameObject road = Play.Row("Road", 27);
 		Host.Run(0.5f);
-		Transform car = Spawner.inst.GetComponentsInChildren<Transform>().First(t => t.name.StartsWith("Car") && t.position.z == 27);
+		Transform car = Spawner.inst.GetComponentsInChildren<Transform>().First(t => (t.name.StartsWith("Car") || t.name.StartsWith("Truck")) && t.position.z == 27 && t.gameObject.activeSelf);
 		Assert.Same(Spawner.inst.transform, car.parent);
 		float x = car.position.x;
 		Host.Run(0.5f);
 		Assert.NotEqual(x, car.position.x);
 		for (int i = 0; i < 300 && car.gameObject.activeSelf; i++) Host.Run(0.1f);
 		Assert.False(car.gameObject.activeSelf);
+
+		// A second Spawner going leaves the first one's pools; a lane turned off and on again moves none of the cars it gave back.
+		Object.Destroy(new GameObject("Spawner").AddComponent<Spawner>());
+		Host.Run(Host.Frame);
+		Assert.True(Spawner.inst != null);
+		TrafficSpawner lane = road.GetComponent<TrafficSpawner>();
+		Transform given = Spawner.inst.GetComponentsInChildren<Transform>().First(t => (t.name.StartsWith("Car") || t.name.StartsWith("Truck")) && t.position.z == 27 && t.gameObject.activeSelf);
+		lane.enabled = false;
+		Assert.False(given.gameObject.activeSelf);
+		x = given.position.x;
+		lane.enabled = true;
+		Host.Run(Host.Frame);
+		Assert.Equal(x, given.position.x);
+
+		// A lane whose whole speed range lies within 3 of the last lane's speed still starts.
+		GameObject[] cars = { Spawner.inst.cash[0].Prefab };
+		TrafficSpawner fixedSpeed = new GameObject("Lane").AddComponent<TrafficSpawner>();
+		fixedSpeed.Prefabs = cars;
+		fixedSpeed.speedRand = new Vector2(10, 10);
+		new GameObject("Lane").AddComponent<TrafficSpawner>().Prefabs = cars;
+		Assert.True(System.Threading.Tasks.Task.Run(() => Host.Run(Host.Frame)).Wait(10000));
 		Play.NoErrors();
 	}
 
@@ -70,6 +91,15 @@ public class LevelTests
 			glade = Rows().Any(r => r.transform.parent.name.StartsWith("Glade"));
 		}
 		Assert.True(glade);
+
+		// Weights of one each: the last prefab is picked as often as the first.
+		GridBlockSpawner skin = GameLogic.inst.skins[1].Prefab.GetComponent<GridBlockSpawner>();
+		skin.Prefabs = new System.Collections.Generic.List<ChancePrefab> { new ChancePrefab { prefab = skin.Prefabs[0].prefab, chance = 1 }, new ChancePrefab { prefab = skin.Prefabs[2].prefab, chance = 1 } };
+		Object.Destroy(GridBlockSpawner.inst.gameObject);
+		Host.Run(Host.Frame);
+		GameLogic.inst.Init();
+		Host.Run(0.2f);
+		Assert.Contains(Rows(), r => r.name == "Water(Clone)");
 		Play.NoErrors();
 	}
 }
@@ -108,9 +138,8 @@ public class RunTests
 		Assert.Equal(2, Ngui.inst.GamePanel.Score);
 
 		Go();
-		Play.Row("Water", 27);
+		Play.Row("Water", 27).GetComponent<TrafficSpawner>().enabled = false;
 		Host.Run(0.2f);
-		for (int i = 0; i < 300 && Grid.IsLog(new Vector3(36, 0, 27)); i++) Host.Run(Host.Frame);
 		Play.Do("up");
 		Assert.Contains(EngineLoop.SceneObjects(), g => g.name == "WaterSplashing(Clone)");
 		Assert.True(Play.Player.transform.position.y < -5);
@@ -169,6 +198,7 @@ public class RunTests
 		Go();
 		car = Spawner.Spawn(Spawner.inst.cash[0].Prefab);
 		car.transform.position = new Vector3(36, 0, 27);
+		car.transform.rotation = Quaternion.Euler(0, 90, 0);
 		Play.Do("up");
 		Assert.Same(car.transform, Play.Player.transform.parent);
 		Assert.Equal(0.1f, Play.Player.transform.localScale.z, 3);
@@ -248,6 +278,14 @@ public class RunTests
 		Assert.Single(EngineLoop.SceneObjects(), g => g.GetComponent<Core>() != null);
 		Assert.Single(EngineLoop.SceneObjects(), g => g.GetComponent<Sybetro.Grid>() != null);
 		Assert.Equal(new Vector3(36, 0, 9), Play.Player.transform.position);
+
+		// A second GameLogic, made during a frame, restarts the game through the first and goes.
+		GameLogic second = null;
+		System.Collections.IEnumerator Duplicate() { yield return null; second = (GameLogic)Object.Instantiate(GameLogic.inst); }
+		GameLogic.inst.StartCoroutine(Duplicate());
+		Host.Run(0.1f);
+		Assert.True(!ReferenceEquals(second, null) && second == null);
+		Assert.Single(EngineLoop.SceneObjects(), g => g.GetComponent<PlayerMovent>() != null && g.transform.parent == null);
 		Play.NoErrors();
 	}
 }

@@ -193,6 +193,13 @@ public class ShopTests
 		Assert.Equal("1 Me 1", Ngui.inst.TopScorePanel.Units.Items.Select(u => u.Id + " " + u.Name + " " + u.Score).Single());
 		Play.Do("click TopScorePanel.RefreshTopScore");
 		Assert.Equal(3, Ngui.inst.TopScorePanel.Units.Count);
+
+		// Opened while the name field's helper is not there yet.
+		Play.Do("escape");
+		typeof(TopScoreHelper).GetProperty("inst").SetValue(null, null);
+		Play.Do("click SummaryPanel.OnTopClick");
+		Assert.True(Ngui.inst.TopScorePanel.Visible);
+		Play.NoErrors();
 	}
 
 	[Fact]

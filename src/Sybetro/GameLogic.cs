@@ -65,10 +65,11 @@ namespace Sybetro
 		
 		private void Awake()
 		{
-			// When a second GameLogic wakes, the first one restarts the game and this one does
-			// nothing more.
+			// When a second GameLogic wakes, the first one restarts the game and this one is
+			// destroyed.
 			if (inst != null) {
 				inst.Init();
+				Destroy(this);
 				return;
 			}
 			

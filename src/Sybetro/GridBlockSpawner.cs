@@ -106,7 +106,7 @@ namespace Sybetro
 			for (int i = 0, len = Prefabs.Count; i < len; i++) {
 				ChancePrefab cur = Prefabs[i];
 				chance += cur.chance;
-				if (chance >= rand) {
+				if (chance > rand) {
 					// Glade prefabs are skipped until the score reaches 60.
 					if (cur.prefab.name.IndexOf("Glade") >= 0 && Ngui.inst.GamePanel.Score < 60)
 						continue;

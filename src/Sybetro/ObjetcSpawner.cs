@@ -105,7 +105,7 @@ namespace Sybetro
 			{
 				chancesum += array[i].chance;
 
-				if(chancesum >= rnd)
+				if(chancesum > rnd)
 				{
 					return array[i];
 				}

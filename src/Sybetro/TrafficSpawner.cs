@@ -23,8 +23,8 @@ namespace Sybetro
 		float timer = 0.0f;
 		float timeSpawn = 0.0f;
 		/// <summary>
-		/// Shared by every spawner so lanes pick speeds at least 3 apart; the check is dropped for
-		/// ranges of 3 or less, or the loop could not end.
+		/// Shared by every spawner so lanes pick speeds at least 3 apart; the check is dropped when
+		/// no speed of the range lies more than 3 from it, or the loop could not end.
 		/// </summary>
 		static float lastSpeed = 0;
 		List<Transform> objectsList;
@@ -47,7 +47,7 @@ namespace Sybetro
 			{
 				speed = Random.Range(speedRand.x, speedRand.y);
 			}
-			while(Mathf.Abs(lastSpeed - speed) < 3f && Mathf.Abs(speedRand.y - speedRand.x) > 3f);
+			while(Mathf.Abs(lastSpeed - speed) < 3f && Mathf.Max(speedRand.y - lastSpeed, lastSpeed - speedRand.x) > 3f);
 
 			lastSpeed = speed;
 
@@ -258,6 +258,7 @@ namespace Sybetro
 						Spawner.Destroy(objectsList[i].gameObject);
 					}
 				}
+				objectsList.Clear();
 			}
 		}
 

@@ -68,5 +68,10 @@ namespace GoogleMobileAds.Api
 			if (AdClosing != null) AdClosing(this, EventArgs.Empty);
 			if (AdClosed != null) AdClosed(this, EventArgs.Empty);
 		}
+
+		public void Destroy()
+		{
+			loaded = false;
+		}
 	}
 }
