@@ -23,7 +23,7 @@ public class AdsUnity : MonoBehaviour {
     /// One shared callback for every video shown. A finished view grants 20 gold; any other result
     /// counts as skipped. Either way the offer button is hidden.
     /// </summary>
-    static System.Action<ShowResult> hw = delegate(ShowResult result) {
+    static System.Action<ShowResult> showResultHandler = delegate(ShowResult result) {
         Debug.Log(result);
         switch (result)
         {
@@ -50,7 +50,7 @@ public class AdsUnity : MonoBehaviour {
             ShowOptions options = new ShowOptions();
             // The game pauses while the video plays.
             options.pause = true;
-            options.resultCallback = hw;
+            options.resultCallback = showResultHandler;
             Advertisement.Show(null, options);
 		}
 	}

@@ -75,7 +75,7 @@ public class NguiGameObjectBinding : NguiBinding
             go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 200);
             // Starts opposite to isBuy so the first Update sees a change and applies the right
             // shader.
-            if (curPlayer != null) temp = !curPlayer.isBuy;
+            if (curPlayer != null) appliedIsBuy = !curPlayer.isBuy;
         }
         else
         {
@@ -84,15 +84,15 @@ public class NguiGameObjectBinding : NguiBinding
        
 	}
 
-    bool temp;
+    bool appliedIsBuy;
     void Update(){
         // curPlayer is set only in the branch that also creates go, so go is never null past this
         // check.
         if (curPlayer == null) return;
         bool isBuy = curPlayer.isBuy;
 
-        if (temp != isBuy){
-            temp = isBuy;
+        if (appliedIsBuy != isBuy){
+            appliedIsBuy = isBuy;
             Renderer  renderer = go.GetComponentInChildren<Renderer>();
             if (renderer != null){
                 // The original shader must be cached before any preview is switched to grey.
@@ -118,20 +118,20 @@ public class NguiGameObjectBinding : NguiBinding
             // The first live preview in this class becomes the spinner and the others copy its
             // rotation. Unity's == treats a destroyed transform as null, so another preview takes
             // over.
-            if(tempGO == null)  tempGO = go.transform;
-            if (tempGO == go.transform)
+            if(spinner == null)  spinner = go.transform;
+            if (spinner == go.transform)
             {
                 go.transform.Rotate(Vector3.up * 25 * Time.deltaTime);
             }
             else
             {
-                go.transform.rotation = tempGO.rotation;
+                go.transform.rotation = spinner.rotation;
             }
 
         }
     }
 
-    static Transform tempGO;
+    static Transform spinner;
 }
 
 [Serializable]
@@ -191,7 +191,7 @@ public class NguiGameObjectBindingTemp : NguiBinding
             go.transform.rotation = Quaternion.Euler(10, -225, -10);
             go.transform.localScale = Vector3.one * 12;
             go.transform.localPosition = new Vector3(go.transform.localPosition.x, go.transform.localPosition.y, 200);
-            if (curPlayer != null) temp = !curPlayer.isBuy;
+            if (curPlayer != null) appliedIsBuy = !curPlayer.isBuy;
         }
         else
         {
@@ -200,34 +200,34 @@ public class NguiGameObjectBindingTemp : NguiBinding
 
     }
 
-    bool temp;
+    bool appliedIsBuy;
     void Update()
     {
         if (go == null) return;
 
         bool isBuy = true;
 
-        if (temp != isBuy)
+        if (appliedIsBuy != isBuy)
         {
-            temp = isBuy;
+            appliedIsBuy = isBuy;
         }
 
 
 
         if (isBuy)
         {
-            if (tempGO == null) tempGO = go.transform;
-            if (tempGO == go.transform)
+            if (spinner == null) spinner = go.transform;
+            if (spinner == go.transform)
             {
                 go.transform.Rotate(Vector3.up * 25 * Time.deltaTime);
             }
             else
             {
-                go.transform.rotation = tempGO.rotation;
+                go.transform.rotation = spinner.rotation;
             }
 
         }
     }
 
-    static Transform tempGO;
+    static Transform spinner;
 }

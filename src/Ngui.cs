@@ -24,11 +24,11 @@ public class Ngui : MonoBehaviour
 
 /// <summary>
 /// Static counters are shared by all instances. Changing them does not update Num until Refresh
-/// runs. With tempNum 3, Num reads "3 / 10".
+/// runs. With collected 3, Num reads "3 / 10".
 /// </summary>
 public class BonusPanel : EZData.Context{
-    public static int tempNumTotal = 10;
-    public static int tempNum;
+    public static int total = 10;
+    public static int collected;
 
     private readonly EZData.Property<string> _privateNumProperty = new EZData.Property<string>();
 
@@ -50,7 +50,7 @@ public class BonusPanel : EZData.Context{
 
     public void Refresh()
     {
-        Num = tempNum + " / " + tempNumTotal;
+        Num = collected + " / " + total;
     }
 }
 

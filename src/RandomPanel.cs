@@ -7,14 +7,14 @@ using Sybetro;
 /// </summary>
 public class RandomPanel:Context
 {
-	#region IsBuyPropertyProperty
+	#region IsBuyProperty
 
-	private readonly Property<bool> _privateIsBuyPropertyProperty = new Property<bool>();
+	private readonly Property<bool> _privateIsBuyProperty = new Property<bool>();
 	public Property<bool> IsBuyProperty
 	{
 		get
 		{
-			return _privateIsBuyPropertyProperty;
+			return _privateIsBuyProperty;
 		}
 	}
 
@@ -96,8 +96,8 @@ public class RandomPanel:Context
 	/// The server request is sent only after the slot animation finishes.
 	/// </summary>
 	public void BuyClick(){
-		var scaleToTweener = ActiveAnimation.Play(Ngui.animator.AneArmedBandit,"OneArmedBandit", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.DoNothing, AnimationOrTween.DisableCondition.DoNotDisable);
-		scaleToTweener.onFinished.Add(new EventDelegate(CompliteBinding));
+		var banditAnimation = ActiveAnimation.Play(Ngui.animator.AneArmedBandit,"OneArmedBandit", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.DoNothing, AnimationOrTween.DisableCondition.DoNotDisable);
+		banditAnimation.onFinished.Add(new EventDelegate(CompliteBinding));
 	}
 	public void CompliteBinding(){
 		SybetroServer.instance.GetRandomPlayerStarter();

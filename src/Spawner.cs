@@ -43,12 +43,12 @@ public class Spawner : MonoBehaviour {
 				}
 			}
 
-			GameObject go1 = GameObject.Instantiate(Prefab) as GameObject;
-			go1.SetActive(false);
-			go1.name = go1.name + size;
-			objects.Add(go1);
+			GameObject created = GameObject.Instantiate(Prefab) as GameObject;
+			created.SetActive(false);
+			created.name = created.name + size;
+			objects.Add(created);
 			size++;
-			return go1;
+			return created;
 		}
 	}
 	

@@ -193,7 +193,7 @@ public class SummaryPanel : Context
         if (SybetroServer.instance.prizeTime < 21600)
         {
             PrizeVisible = false;
-            DateTime d = UnixTimeStampToDateTime(21600 - SybetroServer.instance.prizeTime);
+            DateTime d = SecondsToDateTime(21600 - SybetroServer.instance.prizeTime);
             Prize = Localization.Get("Up prize") + " " + d.Hour + ":" + d.Minute.ToString("00");
         }
         else
@@ -243,10 +243,10 @@ public class SummaryPanel : Context
     /// Adds the seconds to DateTime's default of year 1, day 1, so only time-of-day fields are
     /// meaningful, and only for values under 86400.
     /// </summary>
-    public static DateTime UnixTimeStampToDateTime(double unixTimeStamp)
+    public static DateTime SecondsToDateTime(double seconds)
     {
         System.DateTime dateTime = new System.DateTime();
-        dateTime = dateTime.AddSeconds(unixTimeStamp);
+        dateTime = dateTime.AddSeconds(seconds);
         return dateTime;
     }
 
@@ -273,7 +273,7 @@ public class SummaryPanel : Context
         Application.LoadLevel(0);
         ActiveAnimation ani = ActiveAnimation.Play(Ngui.animator.LoadPanelFog, "LoadPanelFog", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.DoNothing, AnimationOrTween.DisableCondition.DoNotDisable);
         ani.onFinished.Remove(new EventDelegate(CompliteAnimFog));
-        Core.inst.StartCoroutine(Bla());
+        Core.inst.StartCoroutine(PlayFogForward());
         Ngui.inst.MainMenuPanel.Visible = true;
     }
 
@@ -281,7 +281,7 @@ public class SummaryPanel : Context
     /// Waits one frame so the forward fog animation starts after the scene load is under way; when
     /// it ends the load sprite is hidden.
     /// </summary>
-    IEnumerator Bla()
+    IEnumerator PlayFogForward()
     {
         yield return null;
         ActiveAnimation anim = ActiveAnimation.Play(Ngui.animator.LoadPanelFog, "LoadPanelFog", AnimationOrTween.Direction.Forward, AnimationOrTween.EnableCondition.DoNothing, AnimationOrTween.DisableCondition.DoNotDisable);

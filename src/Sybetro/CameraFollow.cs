@@ -63,7 +63,7 @@ namespace Sybetro
 		/// Called on a forward step. Each new furthest row pulls the push-ahead offset back by 5,
 		/// so moving forward buys time.
 		/// </summary>
-		public void Bla() {
+		public void OnStepForward() {
 			if (curZ < transform.position.z) {
 				curZ = transform.position.z;
 				offset -= difOffset;

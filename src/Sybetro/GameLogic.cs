@@ -34,7 +34,7 @@ namespace Sybetro
 		public Vector3 startCameraOffset = Vector3.zero;
 		
 		private int _score = -1;
-		private int _tempLastIndex = -1;
+		private int _lastCenteredIndex = -1;
 		
 		public static GameLogic inst { get; private set; }
 		
@@ -143,7 +143,7 @@ namespace Sybetro
 			
 			// Resetting this lets the next Recentered call handle the item even if its index is
 			// unchanged.
-			_tempLastIndex = -1;
+			_lastCenteredIndex = -1;
 		}
 
 		/// <summary>
@@ -151,10 +151,10 @@ namespace Sybetro
 		/// selection; otherwise its price is shown.
 		/// </summary>
 		public void Recentered() {
-			if (_tempLastIndex == UIGame.inst.grid.selectedIndex)
+			if (_lastCenteredIndex == UIGame.inst.grid.selectedIndex)
 				return;
 
-			_tempLastIndex = UIGame.inst.grid.selectedIndex;
+			_lastCenteredIndex = UIGame.inst.grid.selectedIndex;
 			
 			PlayerItem item = Ngui.inst.PlayersPanel.PlayersList.GetItem(UIGame.inst.grid.selectedIndex);
 
@@ -220,7 +220,7 @@ namespace Sybetro
 		/// </summary>
 		public List<Player> GetTempPlayers()
 		{
-			List<Player> output = new List<Player>();
+			List<Player> candidates = new List<Player>();
 			
 			foreach (Player cur in playersObject) {
 				if (cur.id == RANDOM_ID)
@@ -229,23 +229,23 @@ namespace Sybetro
 				if (cur.isBuy)
 					continue;
 
-				output.Add(cur);
+				candidates.Add(cur);
 			}
 			
-			List<Player> temp = new List<Player>();
+			List<Player> picked = new List<Player>();
 			
-			for (int i = 0; i < 3 && output.Count > 0; i++) {
-				int id = UnityEngine.Random.Range(0, output.Count);
-				temp.Add(output[id]);
-				output.RemoveAt(id);
+			for (int i = 0; i < 3 && candidates.Count > 0; i++) {
+				int id = UnityEngine.Random.Range(0, candidates.Count);
+				picked.Add(candidates[id]);
+				candidates.RemoveAt(id);
 			}
 			
-			return temp;
+			return picked;
 		}
 		
 		public Player GetRandomPlayer(bool isBuy)
 		{
-			List<Player> temp = new List<Player>();
+			List<Player> matching = new List<Player>();
 			
 			foreach (Player cur in playersObject) {
 				if (cur.id == RANDOM_ID)
@@ -253,18 +253,18 @@ namespace Sybetro
 				
 				if (isBuy) {
 					if (cur.isBuy)
-						temp.Add(cur);
+						matching.Add(cur);
 				} else {
 					if (!cur.isBuy)
-						temp.Add(cur);
+						matching.Add(cur);
 				}
 			}
 			
 			// If no character matches, it falls back to playersObject[1], which Awake always marks
 			// as bought.
-			if (temp.Count == 0)	return playersObject[1];
+			if (matching.Count == 0)	return playersObject[1];
 			
-			return temp[UnityEngine.Random.Range(0, temp.Count)];
+			return matching[UnityEngine.Random.Range(0, matching.Count)];
 		}
 		
 		/// <summary>

@@ -20,14 +20,14 @@ namespace Sybetro
 			}
 			if (name.IndexOf("Water") >= 0) {
 				// Places a waterfall effect past each side edge of a water row, facing outward.
-				Transform hpf = (Transform) Instantiate(FXPrefabs.inst.Waterfall);
-				hpf.parent = transform;
-				hpf.rotation = Quaternion.Euler(0f, -180f, 0f);
-				hpf.localPosition = new Vector3(-4.5f, -0.4f, 0f);
-				hpf = (Transform) Instantiate(FXPrefabs.inst.Waterfall);
-				hpf.parent = transform;
-				hpf.rotation = Quaternion.Euler(0f, 0f, 0f);
-				hpf.localPosition = new Vector3(76.5f, -0.4f, 0f);
+				Transform waterfall = (Transform) Instantiate(FXPrefabs.inst.Waterfall);
+				waterfall.parent = transform;
+				waterfall.rotation = Quaternion.Euler(0f, -180f, 0f);
+				waterfall.localPosition = new Vector3(-4.5f, -0.4f, 0f);
+				waterfall = (Transform) Instantiate(FXPrefabs.inst.Waterfall);
+				waterfall.parent = transform;
+				waterfall.rotation = Quaternion.Euler(0f, 0f, 0f);
+				waterfall.localPosition = new Vector3(76.5f, -0.4f, 0f);
 			} else if (transform.childCount == 3) {
 				for (int i = 1; i < 3; i++) {
 					Transform child = transform.GetChild(i);

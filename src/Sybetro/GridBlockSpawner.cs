@@ -88,10 +88,9 @@ namespace Sybetro
 				GameObject source = GetRandomBlock();
 				if (source == null)	continue;
 
-				GameObject obj = source;
-				obj.transform.parent = transform;
-				obj.transform.position = lastPos;
-				GridBlock[] blocks = obj.GetComponentsInChildren<GridBlock>(true);
+				source.transform.parent = transform;
+				source.transform.position = lastPos;
+				GridBlock[] blocks = source.GetComponentsInChildren<GridBlock>(true);
 				// A prefab may hold several rows. The count and the next position advance by all
 				// of them.
 				blockRows += blocks.Length;

@@ -45,7 +45,7 @@ namespace Sybetro
 			if(dir.z > 0)
 			{
 				GameLogic.inst.RefreshScore();
-				if(!isDead) target.GetComponent<CameraFollow>().Bla();
+				if(!isDead) target.GetComponent<CameraFollow>().OnStepForward();
 			}
 			
 			// Landing tile decides what happens. A log attaches and water sinks, both skipping the

@@ -51,22 +51,22 @@ namespace Sybetro
 
 		public Vector3 GetRandomValidPoint()
 		{
-			List<Vector3> temp = GetPoints();
-			return temp[UnityEngine.Random.Range(0, temp.Count)];
+			List<Vector3> points = GetPoints();
+			return points[UnityEngine.Random.Range(0, points.Count)];
 		}
 		
 		public Vector3 GetValidPosition(Vector3 pos)
 		{
-			List<Vector3> temp = GetPoints();
+			List<Vector3> points = GetPoints();
 			
-			Vector3 output = temp[0];
+			Vector3 output = points[0];
 			float dist = Vector3.Distance(pos, output);
 			
 			for (int i = 1; i < size; i++) {
-				float newDist = Vector3.Distance(pos, temp[i]);
+				float newDist = Vector3.Distance(pos, points[i]);
 				if (newDist < dist) {
 					dist = newDist;
-					output = temp[i];
+					output = points[i];
 				}
 			}
 			

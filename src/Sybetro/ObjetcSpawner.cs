@@ -62,16 +62,15 @@ namespace Sybetro
 					// Cell 4 is skipped unless centerCell is set, and then it is always filled.
 					if(isCenter && !centerCell) continue;
 
-					bool usedDef = false;
-					usedDef = isCenter && centerCell;
+					bool usedDef = isCenter && centerCell;
 
 					if(Random.value < chance || usedDef)
 					{
 						Transform tr = CreateObject(ObjectsCenter, chanceCenter);
 						Vector3 pos = Vector3.right * i * 9;
 						tr.position = Grid.GetValidPos(transform.position + pos);
-						GridObject go = tr.GetComponent<GridObject>();
-						if(go != null) go.Register();
+						GridObject gridObject = tr.GetComponent<GridObject>();
+						if(gridObject != null) gridObject.Register();
 					}
 				}
 			}

@@ -9,7 +9,6 @@ namespace Sybetro
 		/// Duration of each turn, squash and hop.
 		/// </summary>
 		const float timeFX = 0.15f;
-		static Dictionary<string, int> hz;
 		
 		List<CharAction> actions = new List<CharAction>();
 		
@@ -70,8 +69,8 @@ namespace Sybetro
 			
 			if (FXPrefabs.inst.WaterSplashing != null)
 			{
-				Transform go = (Transform)Object.Instantiate(FXPrefabs.inst.WaterSplashing);
-				go.position = transform.position;
+				Transform splash = (Transform)Object.Instantiate(FXPrefabs.inst.WaterSplashing);
+				splash.position = transform.position;
 				
 				Sounds.Play(Sounds.water);
 			}
@@ -188,7 +187,7 @@ namespace Sybetro
 				Instantiate(FXPrefabs.inst.GoldSplashing, transform.position, Random.rotation);
 				Sounds.Play(Sounds.coins);
 				
-				BonusPanel.tempNum++;
+				BonusPanel.collected++;
 				Ngui.inst.BonusPanel.Refresh();
 				return;
 			}
