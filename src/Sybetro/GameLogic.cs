@@ -344,7 +344,7 @@ namespace Sybetro
 		{
 			if (player != null) {
 				// Rows are 9 units deep and the start is z 9, so z 9 gives 0 and z 27 gives 2.
-				score = Mathf.RoundToInt(player.transform.position.z / 9) - 1;
+				score = Mathf.RoundToInt(player.transform.position.z / Grid.CELL_SIZE) - 1;
 			}
 		}
 		

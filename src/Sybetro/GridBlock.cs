@@ -49,7 +49,7 @@ namespace Sybetro
 		
 		private void FixedUpdate()
 		{
-			if (target.position.z - thisTransform.position.z > 9f * 9) {
+			if (target.position.z - thisTransform.position.z > Grid.CELL_SIZE * 9) {
 				Destroy(gameObject);
 			}
 		}

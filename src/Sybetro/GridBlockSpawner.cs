@@ -24,7 +24,7 @@ namespace Sybetro
 
 		public GameObject RoadMarking;
 
-		public Vector3 lastPos = new Vector3(0f, 0f, 9f * 3);
+		public Vector3 lastPos = new Vector3(0f, 0f, Grid.CELL_SIZE * 3);
 		
 		private int minRows = 25;
 		private string lastSpawnName = String.Empty;

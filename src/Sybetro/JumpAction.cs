@@ -96,15 +96,15 @@ namespace Sybetro
 			
 			// Forward or back hop of one 9-unit step: a log is also looked for half a step to the
 			// right, then to the left.
-			if(Mathf.Abs(dir.z) == 9)
+			if(Mathf.Abs(dir.z) == Grid.CELL_SIZE)
 			{
-				Vector3 d = dir + Vector3.right * 9f * 0.5f;
+				Vector3 d = dir + Vector3.right * Grid.CELL_SIZE * 0.5f;
 				
 				log = Grid.GetLog(start + d);
 				
 				if(log == null)
 				{
-					d = dir + Vector3.left * 9f * 0.5f;
+					d = dir + Vector3.left * Grid.CELL_SIZE * 0.5f;
 					log = Grid.GetLog(start + d);
 				}
 				

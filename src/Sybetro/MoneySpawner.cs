@@ -56,7 +56,7 @@ namespace Sybetro
 				if (ran <= CHANCE) {
 					List<int> points = new List<int>();
 					// Checks all 9 columns, one cell apart, starting from the row's own x.
-					for (int i = 0; i < 9; i++) {
+					for (int i = 0; i < Grid.COLS; i++) {
 						Vector3 checkPos = Vector3.right * i * Grid.CELL_SIZE + transform.position;
 						if (Grid.inst.IsFree(checkPos)) {
 							points.Add(i);

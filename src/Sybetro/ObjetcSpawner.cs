@@ -45,8 +45,8 @@ namespace Sybetro
 					if(Random.value < 0.8f || i == 8 || i == 18)
 					{
 						Transform tr = CreateObject(ObjectsSide, chanceSide);
-						Vector3 pos = Vector3.left * 81f;
-						pos += Vector3.right * i * 9;
+						Vector3 pos = Vector3.left * Grid.CELL_SIZE * Grid.COLS;
+						pos += Vector3.right * i * Grid.CELL_SIZE;
 						tr.localPosition = pos;
 						tr.position = Grid.GetValidPos(tr.position);
 					}
@@ -56,7 +56,7 @@ namespace Sybetro
 			//CreateCenter
 			if(chanceCenter > 0)
 			{
-				for(int i = 0; i < 9; ++i)
+				for(int i = 0; i < Grid.COLS; ++i)
 				{
 					bool isCenter = (i == 4);
 					// Cell 4 is skipped unless centerCell is set, and then it is always filled.
@@ -67,7 +67,7 @@ namespace Sybetro
 					if(Random.value < chance || usedDef)
 					{
 						Transform tr = CreateObject(ObjectsCenter, chanceCenter);
-						Vector3 pos = Vector3.right * i * 9;
+						Vector3 pos = Vector3.right * i * Grid.CELL_SIZE;
 						tr.position = Grid.GetValidPos(transform.position + pos);
 						GridObject gridObject = tr.GetComponent<GridObject>();
 						if(gridObject != null) gridObject.Register();

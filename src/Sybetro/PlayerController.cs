@@ -20,22 +20,22 @@ namespace Sybetro
 			// Keys act on release; each hop is one 9-unit step.
 			if (Input.GetKeyUp(KeyCode.UpArrow) || Input.GetKeyUp(KeyCode.W))
 			{
-				movent.Jump(Vector3.forward * 9f);
+				movent.Jump(Vector3.forward * Grid.CELL_SIZE);
 				return;
 			}
             else if (Input.GetKeyUp(KeyCode.DownArrow) || Input.GetKeyUp(KeyCode.S))
 			{
-				movent.Jump(Vector3.back * 9f);
+				movent.Jump(Vector3.back * Grid.CELL_SIZE);
 				return;
 			}
             else if (Input.GetKeyUp(KeyCode.LeftArrow) || Input.GetKeyUp(KeyCode.A))
 			{
-				movent.Jump(Vector3.left * 9f);
+				movent.Jump(Vector3.left * Grid.CELL_SIZE);
 				return;
 			}
             else if (Input.GetKeyUp(KeyCode.RightArrow) || Input.GetKeyUp(KeyCode.D))
 			{
-				movent.Jump(Vector3.right * 9f);
+				movent.Jump(Vector3.right * Grid.CELL_SIZE);
 				return;
 			}
 
@@ -91,7 +91,7 @@ namespace Sybetro
 			// larger axis.
 			if(vec.magnitude < 35)
 			{
-				vec = Vector3.forward * 9;
+				vec = Vector3.forward * Grid.CELL_SIZE;
 				movent.Jump(vec);
 			}
 			else
@@ -107,7 +107,7 @@ namespace Sybetro
 				
 				vec.Normalize();
 				
-				vec *= 9f;
+				vec *= Grid.CELL_SIZE;
 				movent.Jump(vec);
 			}
 		}

@@ -52,7 +52,7 @@ namespace Sybetro
 			lastSpeed = speed;
 
 			//время спавна не может быть меньше, чем 9/speed*3.25
-			float waittime = (9f / speed) * 3.25f;
+			float waittime = (Grid.CELL_SIZE / speed) * 3.25f;
 			if (waittime > timeRand.x)
 				timeRand.x = waittime;
 
@@ -65,9 +65,9 @@ namespace Sybetro
 			start = transform.position;
 			// boardSize 3 makes the lane run from 27 units left of the row to 108 units right of
 			// it.
-			start.x -= boardSize * 9;
+			start.x -= boardSize * Grid.CELL_SIZE;
 			end = transform.position;
-			end.x += 81 + (boardSize * 9);
+			end.x += Grid.CELL_SIZE * Grid.COLS + (boardSize * Grid.CELL_SIZE);
 
 			if (Random.value > 0.5f)
 			{
@@ -158,14 +158,14 @@ namespace Sybetro
 
 					if (forward.x > 0)
 					{
-						if (tr.position.x < 9 || tr.position.x > 9 * (9 + size)) //размер поля как const
+						if (tr.position.x < Grid.CELL_SIZE || tr.position.x > Grid.CELL_SIZE * (Grid.COLS + size))
 						{
 							currSpeed = speedRand.y * 2.5f;
 						}
 					}
 					else
 					{
-						if (tr.position.x < -9 * size || tr.position.x > 9 * 9) //размер поля как const
+						if (tr.position.x < -Grid.CELL_SIZE * size || tr.position.x > Grid.CELL_SIZE * Grid.COLS)
 						{
 							currSpeed = speedRand.y * 2.5f;
 						}
